@@ -37,6 +37,7 @@ public class GamePlayManager : MonoBehaviour {
         GameConstants.isSirenOn = false;
         GameConstants.oneTimeCheck = false;
         GameConstants.isGameCompleted = false;
+        GameConstants.pauseCheck = true;
         Time.timeScale = 1;
         if (GameConstants.activeLevel == 10) {
             nextBtn.SetActive(false);
@@ -299,6 +300,8 @@ public class GamePlayManager : MonoBehaviour {
         btnSource.Play();
         Time.timeScale = 1;
         Application.OpenURL(GameConstants.RateUsLink);
+        PlayerPrefs.SetInt("rateUs", 1);
+        PlayerPrefs.Save();
         rateUsPanel.SetActive(false);
     }
     public void closeRateUsPanel() {
