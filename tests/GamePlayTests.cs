@@ -16,7 +16,8 @@ public class GamePlayTests : SceneTest {
         GameConstants.activeHeli = 3;
         GameConstants.isSirenOn = GameConstants.isGameCompleted = true;
         Open();
-        Assert.False(GameConstants.isSirenOn || GameConstants.isGameCompleted || GameConstants.rewardVideoCheck == false);
+        Assert.False(GameConstants.isSirenOn || GameConstants.isGameCompleted);
+        Assert.True(GameConstants.pauseCheck);
         Assert.StartsWith("A Car has Fallen of Track", gpm.sceneObjdialogText.text);
         Assert.StartsWith("Rescue and Give Aid to the Car Driver in Hilly Area", gpm.dialogText.text);
         Assert.Equal(new[] { false, false, false, true }, System.Array.ConvertAll(gpm.ambulances, a => a.activeSelf));
@@ -24,7 +25,7 @@ public class GamePlayTests : SceneTest {
         Assert.True(gpm.nextBtn.activeSelf);
         string printed = Printed();
         Assert.Contains("ad: banner", printed);
-        Assert.Contains("ad: load", printed);
+        Assert.Contains("ad: rewarded video ready", printed);
         Assert.Contains("analytics: Screen", printed);
     }
 
