@@ -2,8 +2,10 @@
 // a button press (METHOD [ARG]), a key down for one frame (key Escape), a hit on the helicopter (hit TAG),
 // game time passing (wait SECONDS) or a scene load (scene NAME). Every script then gets one Update.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -15,7 +17,9 @@ public static class UnityHost {
         "ambulances[1]", "ambulances[2]", "ambLockImg", "buyBtn", "priceTextObj"
     };
     // the buttons that the scripts hide, by the method that they call
-    static readonly (string method, string button)[] buttons = { ("toGamePlay", "selectBtn"), ("buyCar", "buyBtn"), ("gotoNextLevel", "nextBtn") };
+    static readonly Dictionary<string, string> buttons = new Dictionary<string, string> {
+        ["toGamePlay"] = "selectBtn", ["buyCar"] = "buyBtn", ["gotoNextLevel"] = "nextBtn"
+    };
 
     public static void Open(string scene) {
         MonoBehaviour.all.Clear();
@@ -90,22 +94,22 @@ public static class UnityHost {
     static void Press(string method, string arg) {
         var target = MonoBehaviour.all.Select(script => (script, method: script.GetType().GetMethod(method)))
             .FirstOrDefault(found => found.method != null && found.method.DeclaringType == found.script.GetType() && found.method.GetParameters().Length <= 1);
-        var button = buttons.Where(b => b.method == method).Select(b => target.script?.GetType().GetField(b.button)?.GetValue(target.script) as GameObject).FirstOrDefault();
         if (target.method == null) {
             Console.WriteLine("no button " + method + " in this scene");
+            return;
         }
-        else if (button != null && !button.activeSelf) {
+        var button = buttons.TryGetValue(method, out string field) ? (GameObject)target.script.GetType().GetField(field).GetValue(target.script) : null;
+        if (button != null && !button.activeSelf) {
             Console.WriteLine("the button " + button.name + " is hidden");
+            return;
         }
-        else {
-            var parameters = target.method.GetParameters();
-            try {
-                var args = parameters.Length == 0 ? null : new[] { Convert.ChangeType(arg, parameters[0].ParameterType, CultureInfo.InvariantCulture) };
-                target.method.Invoke(target.script, args);
-            }
-            catch (Exception e) when (e is InvalidCastException || e is FormatException) {
-                Console.WriteLine(method + " takes one " + parameters[0].ParameterType.Name);
-            }
+        var parameters = target.method.GetParameters();
+        try {
+            var args = parameters.Length == 0 ? null : new[] { Convert.ChangeType(arg, parameters[0].ParameterType, CultureInfo.InvariantCulture) };
+            target.method.Invoke(target.script, args);
+        }
+        catch (Exception e) when (e is InvalidCastException || e is FormatException) {
+            Console.WriteLine(method + " takes one " + parameters[0].ParameterType.Name);
         }
     }
 
@@ -120,6 +124,6 @@ public static class UnityHost {
     }
 
     static void Call(MonoBehaviour script, string method) {
-        script.GetType().GetMethod(method, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public)?.Invoke(script, null);
+        script.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public)?.Invoke(script, null);
     }
 }
