@@ -298,7 +298,7 @@ public class GamePlayManager : MonoBehaviour {
 
     public void rateUs() {
         btnSource.Play();
-        Time.timeScale = 1;
+        Time.timeScale = 0;
         Application.OpenURL(GameConstants.RateUsLink);
         PlayerPrefs.SetInt("rateUs", 1);
         PlayerPrefs.Save();
@@ -306,7 +306,7 @@ public class GamePlayManager : MonoBehaviour {
     }
     public void closeRateUsPanel() {
         btnSource.Play();
-        Time.timeScale = 1;
+        Time.timeScale = 0;
         rateUsPanel.SetActive(false);
     }
     public void restart() {

@@ -118,6 +118,7 @@ public class GamePlayTests : SceneTest {
         }
         Run("rateUs");
         Assert.False(gpm.rateUsPanel.activeSelf);
+        Assert.Equal(0, Time.timeScale);
         Assert.Contains("open URL: " + GameConstants.RateUsLink, Printed());
         for (int completion = 1; completion <= 3; completion++) {
             Open();
@@ -129,9 +130,11 @@ public class GamePlayTests : SceneTest {
     [Fact]
     public void ClosingRateUsHidesIt() {
         Open();
+        Run("levelComplete");
         gpm.rateUsPanel.SetActive(true);
         Run("closeRateUsPanel");
         Assert.False(gpm.rateUsPanel.activeSelf);
+        Assert.Equal(0, Time.timeScale);
         Assert.DoesNotContain("open URL", Printed());
     }
 
