@@ -344,18 +344,15 @@ public class GamePlayManager : MonoBehaviour {
         SceneManager.LoadScene("LevelSelection");
     }
     public void checkNextLevel() {
-        int activelevelvalue = GameConstants.activeLevel;
         if (GameConstants.activeLevel >= PlayerPrefs.GetInt("totallevelsno")) {
             Debug.Log("checkNextLevel true Before: " + PlayerPrefs.GetInt("totallevelsno", 0));
-            activelevelvalue++;
             GameConstants.activeLevel++;
-            PlayerPrefs.SetInt("totallevelsno", activelevelvalue);
+            PlayerPrefs.SetInt("totallevelsno", GameConstants.activeLevel);
             PlayerPrefs.Save();
             Debug.Log("checkNextLevel true After: " + PlayerPrefs.GetInt("totallevelsno", 0));
         }
         else {
             Debug.Log("checkNextLevel false");
-            activelevelvalue++;
             GameConstants.activeLevel++;
         }
     }
